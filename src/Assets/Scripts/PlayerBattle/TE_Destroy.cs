@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class TE_Destroy : TimerEvent
+{
+    public override void trigger()
+    {
+        Destroy(this.getTimer().getHolder());
+    }
+}
