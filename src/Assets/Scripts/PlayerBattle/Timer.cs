@@ -114,7 +114,7 @@ public class Timer : MonoBehaviour
 
     public void removeTimer() //Removes this timer and tells its manager script to refresh the components
     {
-        Destroy(gameObject.GetComponent<Timer>());
+        Destroy(this);
     }
 
     private void OnDestroy()

@@ -42,6 +42,7 @@ public class TimerManager : MonoBehaviour
         if (obj.gameObject == null) {
             return;
         }
+        this.addTimer(obj.gameObject, index);
     }
 
     public void makeTimer(GameObject obj, TimerEvent birth, TimerEvent onUp, TimerEvent onDown, TimerEvent death, Condition condition)
@@ -62,7 +63,7 @@ public class TimerManager : MonoBehaviour
 
     public bool tryCombineTimers(Timer a) {
         for (int i = 0; i < this.currentTimers.Count; i++) {
-            if (this.combineTimers(a, this.currentTimers[i])) { return true; }
+            if (this.currentTimers[i].combineTimers(a)) { return true; }
         }
 
         return false;

@@ -51,7 +51,6 @@ public class TutorialManager : MonoBehaviour
 
     private void Start() {
         currentStep = 0;
-        runStep(steps[currentStep]);
         
         // Setups scene transition
         Fader = FindObjectOfType<TransitionPanel>();
@@ -70,6 +69,7 @@ public class TutorialManager : MonoBehaviour
         FindObjectOfType<Deck>().GetComponent<DeckSlidesIn>().slideDeckOut();
         //setup the different screens for each step
         initSteps();
+        runStep(steps[currentStep]);
 
     }
     

@@ -24,7 +24,7 @@ public class Condition : MonoBehaviour
     }
     public void setAmount(int amount)
     {
-        condition_amount = 0;
+        condition_amount = amount;
     }
     public void editAmount(int amount)
     {
