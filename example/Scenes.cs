@@ -70,8 +70,8 @@ public static class Scenes
         }
         MakeAction<Attack>("Strike", 4, 1, new Color(1, 0.4f, 0.4f), ("Damage", 20f), ("Description", "Hit the enemy"));
         MakeAction<Heal>("Heal", 6, 2, new Color(0.4f, 1, 0.4f), ("Health", 10f), ("Description", "Repair yourself"));
-        MakeAction<Debuff>("Rust", 2, 3, new Color(0.7f, 0.4f, 0.2f), ("condition_string", "Rust"), ("condition_amount", 4));
-        MakeAction<Buff>("Sharpen", 2, 3, new Color(0.9f, 0.9f, 0.3f), ("condition_string", "Strength"), ("condition_amount", 5));
+        MakeAction<Debuff>("Rust", 2, 3, new Color(0.7f, 0.4f, 0.2f), ("condition_string", "Rust"), ("condition_amount", 4), ("Description", "Rust the enemy"));
+        MakeAction<Buff>("Sharpen", 2, 3, new Color(0.9f, 0.9f, 0.3f), ("condition_string", "Strength"), ("condition_amount", 5), ("Description", "Make your attacks stronger"));
         MakeAction<ScriptAction>("Barrier", 2, 2, new Color(0.4f, 0.6f, 1), ("src", "(+= your.Shield 15)"), ("Description", "Raise a shield"));
         MakeAction<ScriptAction>("Corrode", 1, 3, new Color(0.5f, 0.3f, 0.1f), ("src", "(*= enemy.Rust 2)"), ("Description", "Double the enemy's Rust"));
         MakeAction<ScriptAction>("Overclock", 1, 4, new Color(1, 0.6f, 0), ("src", "(+= your.Strength 3) (+= enemy.Rust (* 2 your.Strength))"),
