@@ -1,5 +1,5 @@
 // A stand-in for the Unity engine: rendering, camera, 2D physics, audio, particles and assets.
-// Rendering, sound and particles are inert records that the screen read-back shows.
+// Rendering is an inert record that the screen read-back shows; sound and particles take their calls and do nothing.
 using System.Linq;
 
 namespace UnityEngine
@@ -75,8 +75,7 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public float pitch { get; set; } = 1;
-        public AudioClip lastPlayed { get; private set; }
-        public void PlayOneShot(AudioClip clip) { lastPlayed = clip; }
+        public void PlayOneShot(AudioClip clip) { }
     }
 
     public class ParticleSystem : Component
@@ -91,14 +90,10 @@ namespace UnityEngine
 
         public struct EmissionModule
         {
-            readonly ParticleSystem system;
-            internal EmissionModule(ParticleSystem system) { this.system = system; }
-            public void SetBursts(Burst[] bursts) { system.bursts = (Burst[])bursts.Clone(); }
+            public void SetBursts(Burst[] bursts) { }
         }
 
-        public Burst[] bursts { get; private set; } = new Burst[0];
-        public int timesPlayed { get; private set; }
-        public EmissionModule emission => new EmissionModule(this);
-        public void Play() { timesPlayed++; }
+        public EmissionModule emission => new EmissionModule();
+        public void Play() { }
     }
 }

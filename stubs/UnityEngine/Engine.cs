@@ -28,13 +28,12 @@ namespace UnityEngine
 
         // The root that keeps prefab templates: inactive, never found, never unloaded.
         public static GameObject prefabRoot { get; private set; }
-        public static int frameCount { get; private set; }
 
         public static void Reset()
         {
             objects.Clear(); persistent.Clear(); pendingAwake.Clear(); pendingStart.Clear(); invokes.Clear();
             routines.Clear(); pendingDestroy.Clear(); scenes.Clear(); overlaps.Clear(); GUI.labels.Clear(); Input.EndFrame();
-            pendingScene = null; building = 0; frameCount = 0; Time.timeScale = 1; Time.scaledTime = 0; Application.quitRequested = false;
+            pendingScene = null; building = 0; Time.timeScale = 1; Time.scaledTime = 0; Application.quitRequested = false;
             prefabRoot = null;
             prefabRoot = new GameObject("Prefabs");
             prefabRoot.SetActive(false);
@@ -178,7 +177,6 @@ namespace UnityEngine
 
         public static void Frame()
         {
-            frameCount++;
             Time.scaledTime += Time.deltaTime;
             for (bool progress = true; progress;)
             {

@@ -79,7 +79,6 @@ namespace UnityEngine
         }
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public T GetComponent<T>() => components.Where(c => !c.destroyed).OfType<T>().FirstOrDefault();
-        public T GetComponentInChildren<T>() => transform.GetComponentInChildren<T>();
     }
 
     public class Component : Object
@@ -121,11 +120,10 @@ namespace UnityEngine
         [NonSerialized] internal readonly List<Transform> children = new List<Transform>();
         [NonSerialized] Transform parentTransform;
         public Vector3 localPosition { get; set; }
-        public Vector3 localScale { get; set; } = Vector3.one;
+        public Vector3 localScale { get; set; } = new Vector3(1, 1, 1);
 
         public Transform parent => parentTransform;
         public Transform root => parent is null ? this : parent.root;
-        public int childCount => children.Count;
         public Vector3 lossyScale => parent is null ? localScale : Vector3.Scale(parent.lossyScale, localScale);
         public Vector3 position
         {
@@ -162,7 +160,7 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public enum Axis { Horizontal, Vertical }
-        public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
+        Vector2 sizeDelta = new Vector2(100, 100);
         public Vector2 anchoredPosition { get; set; }
         public Rect rect => new Rect(0, 0, sizeDelta.x, sizeDelta.y);
         public void SetSizeWithCurrentAnchors(Axis axis, float size)
