@@ -34,7 +34,6 @@ namespace UnityEngine
             objects.Clear(); persistent.Clear(); pendingAwake.Clear(); pendingStart.Clear(); invokes.Clear();
             routines.Clear(); pendingDestroy.Clear(); scenes.Clear(); overlaps.Clear(); GUI.labels.Clear(); Input.EndFrame();
             pendingScene = null; building = 0; Time.timeScale = 1; Time.scaledTime = 0; Application.quitRequested = false;
-            prefabRoot = null;
             prefabRoot = new GameObject("Prefabs");
             prefabRoot.SetActive(false);
             persistent.Add(prefabRoot);
@@ -169,7 +168,7 @@ namespace UnityEngine
         {
             if (Message(target.GetType(), name) == null) return;
             try { Call(target, name, args); }
-            catch (Exception e) { Debug.LogError($"{e.GetType().Name}: {e.Message} ({target.GetType().Name}.{name})\n{e.StackTrace?.Split('\n').FirstOrDefault()?.Trim()}"); }
+            catch (Exception e) { Debug.LogError($"{e.GetType().Name}: {e.Message} ({target.GetType().Name}.{name})"); }
         }
 
         static bool Running(MonoBehaviour mb) => mb && mb.started && mb.enabled && mb.gameObject.activeInHierarchy;
