@@ -93,7 +93,7 @@ namespace UnityEngine
             foreach (var pair in map.Where(p => p.Key is Component).ToList()) Serializer.Copy((Component)pair.Key, (Component)pair.Value, map);
             clone.transform.SetParent(parent);
             if (worldPosition.HasValue) clone.transform.position = worldPosition.Value;
-            if (clone.activeInHierarchy) Awaken(clone);
+            Awaken(clone);
             return (T)map[original];
         }
 

@@ -74,7 +74,7 @@ namespace UnityEngine
             c.gameObject = this;
             components.Add(c);
             Serializer.FillNulls(c);
-            if (activeInHierarchy) Engine.Awaken(c);
+            Engine.Awaken(c);
             return c;
         }
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
