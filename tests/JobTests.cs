@@ -173,6 +173,10 @@ public class JobTests : Game
         Do("key Escape", "press MenuHandler ReturnToStart", "wait 30");
         Assert.Equal("Start", SceneManager.GetActiveScene().name);
         Assert.Equal(1, Time.timeScale);
+        Open("Battle1");
+        before = Player;
+        Do("key R", "wait 60");
+        Assert.True(before == null);
     }
 
     [Fact]

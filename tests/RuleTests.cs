@@ -106,5 +106,7 @@ public class RuleTests : Game
         Do("press BattleGamestate restartBattle", "wait 30");
         Assert.Equal("Battle2", SceneManager.GetActiveScene().name);
         Assert.Equal(100, Player.health);
+        Do("wait 30", "press TransitionPanel FadeToScene 3", "wait 30");
+        Assert.Equal("Battle3", SceneManager.GetActiveScene().name);
     }
 }

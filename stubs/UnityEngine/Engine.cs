@@ -197,7 +197,7 @@ namespace UnityEngine
                 if (call.owner && call.owner.gameObject.activeInHierarchy) Send(call.owner, call.method);
             }
             foreach (Routine r in routines.ToList())
-                if (!r.owner || !r.owner.gameObject.activeInHierarchy || !r.Step()) routines.Remove(r);
+                if (routines.Contains(r) && (!r.owner || !r.owner.gameObject.activeInHierarchy || !r.Step())) routines.Remove(r);
             GUI.labels.Clear();
             foreach (MonoBehaviour mb in Behaviours()) Send(mb, "OnGUI");
             FlushDestroys();

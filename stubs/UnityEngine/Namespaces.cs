@@ -13,9 +13,13 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         public static Scene GetActiveScene() => Engine.activeScene;
-        public static Scene GetSceneByBuildIndex(int buildIndex) => new Scene(buildIndex, Engine.SceneName(buildIndex));
         public static void LoadScene(int sceneBuildIndex) { Engine.RequestLoad(sceneBuildIndex); }
         public static void LoadScene(string sceneName) { Engine.RequestLoad(Engine.SceneIndex(sceneName)); }
+    }
+
+    public static class SceneUtility
+    {
+        public static string GetScenePathByBuildIndex(int buildIndex) => Engine.SceneName(buildIndex) is string name ? $"Assets/Scenes/{name}.unity" : "";
     }
 }
 

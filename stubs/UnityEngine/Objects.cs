@@ -192,5 +192,6 @@ namespace UnityEngine
         }
         public Coroutine StartCoroutine(string methodName) => StartCoroutine((IEnumerator)Engine.Call(this, methodName));
         public Coroutine StartCoroutine(string methodName, object value) => StartCoroutine((IEnumerator)Engine.Call(this, methodName, value));
+        public void StopAllCoroutines() { Engine.routines.RemoveAll(r => r.owner == this); }
     }
 }

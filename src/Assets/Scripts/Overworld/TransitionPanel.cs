@@ -60,13 +60,14 @@ public class TransitionPanel : MonoBehaviour
         }
 
         Destination = target;
+        StopAllCoroutines();
         StartCoroutine(FadeToNewScene());
     }
 
     public void FadeToScene(int target) //build index we can change
     {
         GameObject.FindObjectOfType<GameManager>().markBattle(target);
-        this.FadeToScene(SceneManager.GetSceneByBuildIndex(target).name);
+        this.FadeToScene(System.IO.Path.GetFileNameWithoutExtension(SceneUtility.GetScenePathByBuildIndex(target)));
     }
 
     public void SetMenusForFade(GameObject a, GameObject b) //used with button to set up menus first off
