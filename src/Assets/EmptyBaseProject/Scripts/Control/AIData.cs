@@ -9,7 +9,7 @@ public class AIData : MonoBehaviour
 {
     public List<Action> allAIActions;
     public TextAsset personalityDataFile;
-    private static AIData Soul;
+    private static AIData Singleton;
     public List<AIPersonality> personalities;
     public Dictionary<string, Action> actionNameMap;
 
@@ -48,7 +48,7 @@ public class AIData : MonoBehaviour
 
     private void Awake()
     {
-        Soul = this;
+        Singleton = this;
         actionNameMap = createActionNameMap(allAIActions);
         personalities = parsePersonalities(personalityDataFile);
     }
@@ -111,7 +111,7 @@ public class AIData : MonoBehaviour
 
     public static AIPersonality getAPersonality(int personalityNum = 3)
     {
-        return Soul._getAPersonality(personalityNum);
+        return Singleton._getAPersonality(personalityNum);
     }
     private AIPersonality _getAPersonality(int pNum)
     {
