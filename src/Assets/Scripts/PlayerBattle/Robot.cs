@@ -198,13 +198,13 @@ public class Robot : MonoBehaviour
 
     private void syncStatbar(string name, float currentVal, float maxVal, bool initialize)
     {
-        Statbar healthBar = this.transform.Find(name).gameObject.GetComponent<Statbar>();
+        Statbar statbar = this.transform.Find(name).gameObject.GetComponent<Statbar>();
         if (initialize)
         {
-            healthBar.setMax(maxVal);
-            healthBar.setScalingRelativeMax(12);
+            statbar.setMax(maxVal);
+            statbar.setScalingRelativeMax(12);
         }
-        healthBar.setVal(currentVal);
+        statbar.setVal(currentVal);
     }
 
     public Deck GetDeck()
