@@ -122,7 +122,7 @@ public class Robot : MonoBehaviour
     {
         //Manages rust damage each Cycle
         if (Conditions["Rust"].getAmount() > 0) {
-            damage((int)Conditions["Rust"].getAmount());
+            damage(Conditions["Rust"].getAmount());
             Conditions["Rust"].editAmount(-3);
             if (Conditions["Rust"].getAmount() < 0) {
                 Conditions["Rust"].setAmount(0);
