@@ -41,15 +41,15 @@ public static class Scenes
         return c;
     }
 
-    static SpriteRenderer Sprite(GameObject go, float w, float h, Color c) => Add<SpriteRenderer>(go, ("<size>k__BackingField", new Vector2(w, h)), ("<color>k__BackingField", c), ("<sprite>k__BackingField", blank));
+    static SpriteRenderer Sprite(GameObject go, float w, float h, Color c) => Add<SpriteRenderer>(go, ("size", new Vector2(w, h)), ("color", c), ("sprite", blank));
 
     static BoxCollider2D Box(GameObject go, float w, float h, PhysicsMaterial2D material = null)
-        => Add<BoxCollider2D>(go, ("<size>k__BackingField", new Vector2(w, h)), ("<sharedMaterial>k__BackingField", material));
+        => Add<BoxCollider2D>(go, ("size", new Vector2(w, h)), ("sharedMaterial", material));
 
     static TMP_Text Text(string name, Transform parent, string text, float x = 0, float y = 0)
-        => Add<TMP_Text>(Make(name, parent, x, y, true), ("<text>k__BackingField", text));
+        => Add<TMP_Text>(Make(name, parent, x, y, true), ("text", text));
 
-    static TMP_Text WorldText(string name, Transform parent, string text) => Add<TextMeshPro>(Make(name, parent), ("<text>k__BackingField", text));
+    static TMP_Text WorldText(string name, Transform parent, string text) => Add<TextMeshPro>(Make(name, parent), ("text", text));
 
     static T Prefab<T>(string name) where T : Object => (T)Prefabs[name];
 
@@ -112,7 +112,7 @@ public static class Scenes
         Prefabs["TransitionPanel"] = Add<TransitionPanel>(panel, ("transition_pane", Fade(panel.transform).gameObject));
     }
 
-    static Image Fade(Transform parent) => Add<Image>(Make("Fade", parent, ui: true), ("<color>k__BackingField", new Color(0, 0, 0, 0)));
+    static Image Fade(Transform parent) => Add<Image>(Make("Fade", parent, ui: true), ("color", new Color(0, 0, 0, 0)));
 
     static Transform Common()
     {
