@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// The rules, branches and error paths that the jobs rest on.
+// The rules, branches and error paths that the gameplay rests on.
 public class RuleTests : Game
 {
     static ScriptAction Script(string src)

@@ -6,8 +6,8 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// One test a job of the game, played through the example's scenes.
-public class JobTests : Game
+// One test for each thing the game does, played through the example's scenes.
+public class GameplayTests : Game
 {
     [Fact]
     public void StartMenuFadesBetweenMenusStartsTheGameAndQuits()
