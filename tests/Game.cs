@@ -35,7 +35,6 @@ public abstract class Game : IDisposable
     protected static string Shown => string.Join("\n", Engine.Show());
     protected static Robot Player => Object.FindObjectsOfType<Robot>().First(r => r.friend);
     protected static Robot Enemy => Object.FindObjectsOfType<Robot>().First(r => !r.friend);
-    protected static Stack PlayerStack => Player.transform.Find("Stack").GetComponent<Stack>();
     protected static Action Deck(int i) => Object.FindObjectOfType<Deck>().actions[i];
     protected static Action Prefab(string name) => (Action)Scenes.Prefabs[name];
 
