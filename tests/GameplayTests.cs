@@ -154,6 +154,11 @@ public class GameplayTests : Game
         Do("press BattleGamestate pressActionButton 0", "press BattleGamestate pressBattleButton 0", "wait 2");
         Assert.Equal("Battle2", SceneManager.GetActiveScene().name);
         Assert.Equal(new[] { "Strike", "Heal", reward.Name }, Object.FindObjectOfType<Deck>().actions.Select(a => a.Name));
+        Do("wait 30", "key Escape", "press MenuHandler ReturnToStart", "wait 60", "press MenuHandler StartGame", "wait 2");
+        FillStack(0, 0, 0, 0, 1, 1);
+        Do("key Space");
+        WaitFor(() => BattleGamestate.roundDone);
+        Assert.Equal(new[] { 2 }, BattleGamestate.Singleton.BattleOptions);
     }
 
     [Fact]

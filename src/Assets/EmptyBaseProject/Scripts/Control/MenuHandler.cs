@@ -40,6 +40,9 @@ public class MenuHandler : MonoBehaviour
 
     public void StartGame()
     {
+        GameManager manager = FindObjectOfType<GameManager>();
+        if (manager != null)
+            manager.markBattle(1);
         SceneManager.LoadScene(1);
     }
 
