@@ -64,7 +64,7 @@ public static class Program
                 default: Console.WriteLine("commands: wait N, key NAME, mouse X Y, click X Y, drag X1 Y1 X2 Y2, press OBJECT METHOD [ARG], load SCENE, show, quit"); break;
             }
         }
-        catch (Exception e) when (e is ArgumentException || e is FormatException || e is ArgumentOutOfRangeException)
+        catch (Exception e) when (e is ArgumentException || e is FormatException || e is ArgumentOutOfRangeException || e is OverflowException)
         {
             Console.WriteLine($"bad command: {line}");
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -11,6 +12,7 @@ using Xunit;
 public abstract class Game : IDisposable
 {
     readonly TextWriter console = Console.Out;
+    readonly CultureInfo culture = CultureInfo.CurrentCulture;
     protected readonly StringWriter log = new StringWriter();
 
     protected Game()
@@ -19,7 +21,7 @@ public abstract class Game : IDisposable
         UnityEngine.Random.InitState(1);
     }
 
-    public void Dispose() { Console.SetOut(console); }
+    public void Dispose() { Console.SetOut(console); CultureInfo.CurrentCulture = culture; }
 
     protected static void Open(string scene)
     {

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using TMPro;
 using UnityEngine;
@@ -23,6 +24,8 @@ public class GameplayTests : Game
         Open("Start");
         Do("press MenuHandler StartGame");
         Assert.Equal("Battle1", SceneManager.GetActiveScene().name);
+        Do("wait 99999999999");
+        Assert.Contains("bad command: wait 99999999999", log.ToString());
         Do("press MenuHandler QuitGame");
         Assert.True(Application.quitRequested);
     }
@@ -59,6 +62,12 @@ public class GameplayTests : Game
         Do("key Space");
         Assert.Equal(ActivePause.APState.WillPause, ActivePause.GetAPState());
         WaitFor(ActivePause.isPaused, 200);
+        Stack odd = new GameObject("Odd Stack").AddComponent<Stack>();
+        odd.transform.localScale = new Vector3(2, 1, 1);
+        Stack playerStack = Player.GetComponentInChildren<Stack>();
+        (odd.StackSize, odd.StackSlotT, odd.ReaderT) = (3, playerStack.StackSlotT, playerStack.ReaderT);
+        Do("wait 1");
+        Assert.Equal(new[] { -4f, 0, 4 }, odd.GetComponentsInChildren<ActionSlot>().Select(s => s.transform.position.x).OrderBy(x => x));
     }
 
     [Fact]
@@ -119,7 +128,9 @@ public class GameplayTests : Game
     [Fact]
     public void EnemyAIFillsItsStackFromItsPersonalityEachCycle()
     {
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         Open("Battle1");
+        Assert.Equal(0.5f, Object.FindObjectOfType<AIData>().personalities[1].preferences[1].coeff);
         Do("wait 2");
         Assert.Equal("Aggressive", Enemy.GetComponentInChildren<AI>().personalityName);
         List<Action> first = Object.FindObjectsOfType<ActionSlot>().Where(s => !s.playerInteractable).Select(s => s.getAction()).ToList();
@@ -173,6 +184,8 @@ public class GameplayTests : Game
         Robot before = Player;
         Do("key R", "wait 5");
         Assert.Contains("image Canvas/TransitionPanel/Fade", Shown);
+        Do("wait 22");
+        Assert.False(before == null);
         Do("wait 60");
         Assert.True(before == null);
         Do("key Escape", "press MenuHandler ReturnToStart", "wait 30");
@@ -225,12 +238,19 @@ public class GameplayTests : Game
         manager.makeTimer(Enemy.gameObject, events, (Condition)Scenes.Prefabs["Rust Condition"], 2);
         Do("wait 1");
         Assert.Equal(4, Enemy.getCondition("Rust").getAmount());
+        Assert.Equal("4", Enemy.rust_sprite.GetComponentInChildren<TMP_Text>().text);
         Assert.Equal(4, Assert.Single(manager.currentTimers).timeLeft);
         for (int i = 0; i < 5; i++) manager.DecreaseAllTimers(1);
         Do("wait 1");
         Assert.Equal(0, Enemy.getCondition("Rust").getAmount());
+        Assert.Equal("0", Enemy.rust_sprite.GetComponentInChildren<TMP_Text>().text);
         Assert.Empty(manager.currentTimers);
+        Assert.Empty(Enemy.GetComponentsInChildren<TimerEvent>());
         manager.addTimer(Deck(0), 0);
         Assert.Same(Deck(0).gameObject, Assert.Single(manager.currentTimers).getHolder());
+        manager.addTimer(Enemy.gameObject, 0);
+        manager.addTimer(Enemy.gameObject, 0);
+        Assert.True(manager.combineTimers(manager.currentTimers[1], manager.currentTimers[2]));
+        Assert.Equal(4, manager.currentTimers[3].timeLeft);
     }
 }

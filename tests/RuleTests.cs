@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using TMPro;
 using UnityEngine;
@@ -53,6 +54,9 @@ public class RuleTests : Game
         Assert.Equal(new[] { 6, 8 }, new[] { Player.getCondition("Strength").getAmount(), Enemy.getCondition("Rust").getAmount() });
         Script("(*= enemy.Rust 2) (/= your.Strength 3)").trigger(Player);
         Assert.Equal(new[] { 2, 16 }, new[] { Player.getCondition("Strength").getAmount(), Enemy.getCondition("Rust").getAmount() });
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        Script("(+= your.Shield 2.5)").trigger(Player);
+        Assert.Equal(2.5f, Player.shield);
         Assert.False(Application.quitRequested);
     }
 

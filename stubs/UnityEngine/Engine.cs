@@ -231,6 +231,7 @@ namespace UnityEngine
         internal sealed class Routine
         {
             internal readonly MonoBehaviour owner;
+            internal string method; // set when started by name, for StopCoroutine(name)
             readonly Stack<IEnumerator> frames = new Stack<IEnumerator>();
             internal Routine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; frames.Push(routine); }
 

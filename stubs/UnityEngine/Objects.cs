@@ -184,14 +184,16 @@ namespace UnityEngine
         {
             Engine.invokes.Add((this, methodName, Time.scaledTime + time));
         }
-        public Coroutine StartCoroutine(IEnumerator routine)
+        public Coroutine StartCoroutine(IEnumerator routine) => StartRoutine(routine, null);
+        public Coroutine StartCoroutine(string methodName) => StartRoutine((IEnumerator)Engine.Call(this, methodName), methodName);
+        public Coroutine StartCoroutine(string methodName, object value) => StartRoutine((IEnumerator)Engine.Call(this, methodName, value), methodName);
+        public void StopCoroutine(string methodName) { Engine.routines.RemoveAll(r => r.owner == this && r.method == methodName); }
+        Coroutine StartRoutine(IEnumerator routine, string methodName)
         {
-            var c = new Engine.Routine(this, routine);
+            var c = new Engine.Routine(this, routine) { method = methodName };
             if (c.Step()) Engine.routines.Add(c);
             return new Coroutine();
         }
-        public Coroutine StartCoroutine(string methodName) => StartCoroutine((IEnumerator)Engine.Call(this, methodName));
-        public Coroutine StartCoroutine(string methodName, object value) => StartCoroutine((IEnumerator)Engine.Call(this, methodName, value));
         public void StopAllCoroutines() { Engine.routines.RemoveAll(r => r.owner == this); }
     }
 }

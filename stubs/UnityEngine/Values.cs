@@ -79,7 +79,7 @@ namespace UnityEngine
     {
         public static float timeScale { get; set; } = 1f;
         public static float deltaTime => timeScale / 60f;
-        public static float fixedDeltaTime => 0.02f;
+        public static float unscaledDeltaTime => 1f / 60f;
         internal static double scaledTime;
     }
 

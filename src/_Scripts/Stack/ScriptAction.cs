@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class ScriptAction : Action
@@ -111,7 +112,7 @@ public class ScriptAction : Action
     private object evalDatum(string dat, Robot actor)
     {
         float val;
-        if (float.TryParse(dat, out val))
+        if (float.TryParse(dat, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out val))
         {
             return val;
         }

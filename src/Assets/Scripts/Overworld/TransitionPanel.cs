@@ -109,7 +109,7 @@ public class TransitionPanel : MonoBehaviour
 
         while (transition_alpha < 1f)
         {
-            transition_alpha += transition_rate * Time.fixedDeltaTime;
+            transition_alpha += transition_rate * Time.unscaledDeltaTime;
             if (transition_alpha > 1f)
             {
                 transition_alpha = 1f;
@@ -124,7 +124,7 @@ public class TransitionPanel : MonoBehaviour
 
         while (transition_alpha > 0f)
         {
-            transition_alpha -= transition_rate * Time.fixedDeltaTime;
+            transition_alpha -= transition_rate * Time.unscaledDeltaTime;
             if (transition_alpha < 0)
             {
                 transition_alpha = 0;

@@ -78,6 +78,7 @@ public class Robot : MonoBehaviour
     public void addCondition(Condition con)
     {
         Conditions[con.getName()].editAmount(con.getAmount());
+        addCondition(con.getName(), 0);
     }
     public void addCondition(string con_str, int amount) 
     {
@@ -107,6 +108,7 @@ public class Robot : MonoBehaviour
     public void removeCondition(Condition con)
     {
         Conditions[con.getName()].setAmount(0);
+        addCondition(con.getName(), 0);
     }
 
     public Condition getCondition(Condition con) //The Condition must exist in the Dictonary, if not then code breaks here

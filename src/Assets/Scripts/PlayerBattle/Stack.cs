@@ -33,7 +33,7 @@ public class Stack : MonoBehaviour
         if (this.StackSize % 2 != 0)
         {
             //odd stack
-            displaceX = this.SlotSpacing;
+            displaceX = this.SlotSpacing * this.transform.localScale.x;
             this.slots.Add(Instantiate(this.StackSlotT, pos, Quaternion.identity, this.transform));
         }
         //create all the rest of them

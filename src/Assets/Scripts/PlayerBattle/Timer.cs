@@ -112,14 +112,18 @@ public class Timer : MonoBehaviour
         }
     }
 
-    public void removeTimer() //Removes this timer and tells its manager script to refresh the components
+    public void removeTimer() //Removes this timer and its events, and tells its manager script to refresh the components
     {
+        foreach (TimerEvent te in this.events) {
+            if (te != null) { Destroy(te.gameObject); }
+        }
         Destroy(this);
     }
 
     private void OnDestroy()
     {
-        GameObject.FindObjectOfType<TimerManager>().removeTimer(this);
+        TimerManager manager = GameObject.FindObjectOfType<TimerManager>();
+        if (manager != null) { manager.removeTimer(this); }
     }
 
     public GameObject getHolder()

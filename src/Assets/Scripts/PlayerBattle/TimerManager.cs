@@ -77,7 +77,7 @@ public class TimerManager : MonoBehaviour
         if (holder_robot_1 != null && holder_robot_2 != null && a.TimerID == b.TimerID && a.condition.getName().Equals(b.condition.getName())) {
             a.timeLeft += b.timeLeft;
             Debug.Log("Combine was successful");
-            this.makeTimer(a.holder, a.events, a.condition, a.timeLeft + b.timeLeft);
+            this.makeTimer(a.holder, a.events, a.condition, a.timeLeft);
             a.removeTimer();
             b.removeTimer();
             return true;

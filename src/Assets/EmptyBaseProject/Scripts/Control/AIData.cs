@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -72,7 +73,7 @@ public class AIData : MonoBehaviour
                 new AIPersonality
                 (
                     row[0],
-                    headers.Zip(row.Skip(1), (name, coeff) => new Preference(actionNameMap[name], float.Parse(coeff))).ToList()
+                    headers.Zip(row.Skip(1), (name, coeff) => new Preference(actionNameMap[name], float.Parse(coeff, CultureInfo.InvariantCulture))).ToList()
                 )
             );
         }

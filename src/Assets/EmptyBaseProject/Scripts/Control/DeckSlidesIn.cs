@@ -28,6 +28,7 @@ public class DeckSlidesIn : MonoBehaviour
         if (prev_state != curr_state)
         {
             prev_state = curr_state;
+            StopCoroutine("SlippySlide");
             StartCoroutine("SlippySlide");
         }
     }

@@ -20,6 +20,7 @@ public class Hoverable_Robot : Hoverable
 
     public override string hover()
     {
+        if (myAction == null) { return GetComponentInParent<Robot>().getStatus(); } //on a robot itself, show its status
         return myAction.getDescription(myRobot, true);
     }
 }
